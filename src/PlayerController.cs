@@ -13,6 +13,8 @@ public class PlayerController : MonoBehaviour
     private string[] letterTags;
     public static bool gameInProgress = false;
     private int scoreGoal;
+    private CameraController cam;
+    private Vector2 camMinPosition, camMaxPosition;
     public LetterController letterController;
     public Canvas canvasGameDone;
 
@@ -21,6 +23,10 @@ public class PlayerController : MonoBehaviour
     {
         myRB = GetComponent<Rigidbody2D>();
         myAnim = GetComponent<Animator>();
+        // The camera starts with the bounds of the area where each round starts.
+        cam = Camera.main.GetComponent<CameraController>();
+        camMinPosition = cam.minPosition;
+        camMaxPosition = cam.maxPosition;
         initialize();
     }
 
@@ -33,13 +39,16 @@ public class PlayerController : MonoBehaviour
 
         // Start the player in the center of the world
         Camera.main.transform.position = new Vector3(0, 0, Camera.main.transform.position.z);
+        cam.minPosition = camMinPosition;
+        cam.maxPosition = camMaxPosition;
         transform.position = new Vector3(0, 0, transform.position.z);
+        myRB.velocity = new Vector2(0, 0);
     }
 
     // Update is called once per frame
     void Update()
     {   
-        // While no round is running, velocity is left as it was and the timer does not advance.
+        // While no round is running, the player stays still and the timer does not advance.
         if (!gameInProgress) {
         } else {
             // Logic for moving the player based on input
@@ -64,6 +73,8 @@ public class PlayerController : MonoBehaviour
                 int finalScore = score;
                 int roundedTimePlayed = (int)Math.Round(timeSecs);
                 Debug.Log("Time's Up!  Found " + finalScore + " Letters.  Better Luck Next Time!");
+                // Saved now, as initialize resets the score.
+                OnDisable();
                 initialize();
                 letterController.initialize();
                 GameOverController gameover = canvasGameDone.GetComponent<GameOverController>();
@@ -98,6 +109,9 @@ public class PlayerController : MonoBehaviour
                     int timeRemaining = Constants.TIME_SCORE_VALUE * (int)Math.Round((double)(Constants.TIME_LIMIT - timeSecs));
                     int roundedTimePlayed = (int)Math.Round((double)timeSecs);
                     Debug.Log ("You Win!  Found all " + finalScore + " Letters with a Score of " + timeRemaining);
+                    // A won round scores its time bonus, saved now, as initialize resets the score.
+                    score = timeRemaining;
+                    OnDisable();
                     initialize();
                     letterController.initialize();
                     GameOverController gameover = canvasGameDone.GetComponent<GameOverController>();
@@ -112,7 +126,7 @@ public class PlayerController : MonoBehaviour
 
     // Called when app exits or when script gets disabled
     private void OnDisable() {
-        // Both won and lost rounds reset score before this point, so it saves whatever count is in
+        // Won and lost rounds save their score as they end, so this saves whatever count is in
         // progress when the object is disabled.
         PlayerPrefs.SetInt(Constants.PREFS_SCORE_NAME, score);
         int prefsHighScore = PlayerPrefs.GetInt(Constants.PREFS_HIGH_SCORE_NAME, 0);

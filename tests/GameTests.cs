@@ -19,7 +19,8 @@ public class GameTests
 
     private Vector3 Camera => scene.cameraController.transform.position;
 
-    // The game-over screen is up, and the round is reset and stopped.
+    // The game-over screen is up, the round's score is saved, and the round is reset and stopped: a frame later
+    // the player and the camera still stand at the centre of area 1.
     private void AssertGameOver(bool won, string time, string score)
     {
         Assert.True(scene.gameDonePanel.activeSelf);
@@ -27,6 +28,9 @@ public class GameTests
         Assert.Equal(!won, scene.lost.enabled);
         Assert.Equal(time, scene.time.text);
         Assert.Equal(score, scene.score.text);
+        Assert.Equal(score, "" + PlayerPrefs.GetInt(Constants.PREFS_HIGH_SCORE_NAME, 0));
+        scene.Frames(GameScene.FRAME_TIME);
+        Assert.Equal(new Vector3(0, 0, -10), Camera);
         Assert.False(PlayerController.gameInProgress);
         Assert.Equal(new Vector3(0, 0, 0), scene.player.transform.position);
         Assert.Equal(0, scene.playerController.score);
@@ -132,7 +136,7 @@ public class GameTests
             Assert.Equal(n, scene.playerController.score);
             Assert.False(scene.letters[n - 1].activeSelf);
         }
-        scene.Frames(37);
+        scene.Move(1, 0, 37);
         scene.Touch(5);
         AssertGameOver(true, "37 s", "14300");
     }
@@ -143,9 +147,10 @@ public class GameTests
         scene.Click(scene.play);
         scene.Touch(1);
         scene.Touch(2);
+        scene.Cross(1);
         scene.Frames(179);
         Assert.False(scene.gameDonePanel.activeSelf);
-        scene.Frames(1);
+        scene.Move(1, 0, 1);
         AssertGameOver(false, "", "2");
     }
 
