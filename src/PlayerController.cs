@@ -106,8 +106,8 @@ public class PlayerController : MonoBehaviour
                     int finalScore = score;
                     // The bonus is 100 points per whole second left. For example, 42.6 seconds
                     // left rounds to 43 and gives 4300.
-                    int timeRemaining = Constants.TIME_SCORE_VALUE * (int)Math.Round((double)(Constants.TIME_LIMIT - timeSecs));
-                    int roundedTimePlayed = (int)Math.Round((double)timeSecs);
+                    int timeRemaining = Constants.TIME_SCORE_VALUE * (int)Math.Round(Constants.TIME_LIMIT - timeSecs);
+                    int roundedTimePlayed = (int)Math.Round(timeSecs);
                     Debug.Log ("You Win!  Found all " + finalScore + " Letters with a Score of " + timeRemaining);
                     // A won round scores its time bonus, saved now, as initialize resets the score.
                     score = timeRemaining;
