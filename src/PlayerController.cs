@@ -106,16 +106,16 @@ public class PlayerController : MonoBehaviour
                     int finalScore = score;
                     // The bonus is 100 points per whole second left. For example, 42.6 seconds
                     // left rounds to 43 and gives 4300.
-                    int timeRemaining = Constants.TIME_SCORE_VALUE * (int)Math.Round(Constants.TIME_LIMIT - timeSecs);
+                    int timeBonus = Constants.TIME_SCORE_VALUE * (int)Math.Round(Constants.TIME_LIMIT - timeSecs);
                     int roundedTimePlayed = (int)Math.Round(timeSecs);
-                    Debug.Log ("You Win!  Found all " + finalScore + " Letters with a Score of " + timeRemaining);
+                    Debug.Log ("You Win!  Found all " + finalScore + " Letters with a Score of " + timeBonus);
                     // A won round scores its time bonus, saved now, as initialize resets the score.
-                    score = timeRemaining;
+                    score = timeBonus;
                     OnDisable();
                     initialize();
                     letterController.initialize();
                     GameOverController gameover = canvasGameDone.GetComponent<GameOverController>();
-                    gameover.Init(true, roundedTimePlayed, timeRemaining);
+                    gameover.Init(true, roundedTimePlayed, timeBonus);
                 } else {
                     // Wait for more letters to be found
                 }
