@@ -57,8 +57,8 @@ public class PlayerController : MonoBehaviour
             myAnim.SetFloat("moveY", myRB.velocity.y);
 
             // Logic for storing last move for spawning purposes
-            if (!(Input.GetAxisRaw("Horizontal") != 1.0f && Input.GetAxisRaw("Horizontal") != -1.0f
-                && Input.GetAxisRaw("Vertical") != 1.0f) || Input.GetAxisRaw("Vertical") == -1.0f) {
+            if (Input.GetAxisRaw("Horizontal") == 1.0f || Input.GetAxisRaw("Horizontal") == -1.0f
+                || Input.GetAxisRaw("Vertical") == 1.0f || Input.GetAxisRaw("Vertical") == -1.0f) {
                 myAnim.SetFloat("lastMoveX", Input.GetAxisRaw("Horizontal"));
                 myAnim.SetFloat("lastMoveY", Input.GetAxisRaw("Vertical"));
             }
